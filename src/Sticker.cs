@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses EnemyBase behaviour unchanged.
+/// </summary>
+public class Sticker : EnemyBase
+{
+}
