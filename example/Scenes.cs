@@ -242,6 +242,7 @@ public static class Scenes
         // Shared prefabs.
         GameObject coin = Pickup("Coin", prefabs, "Coin");
         Add<ColliderDelay>(coin).enabled = false;
+        Add<SimpleRotate>(coin);
         GameObject health = Pickup("HealthPickup", prefabs, "Health"), samps = Pickup("Samps", prefabs, "Samps");
         Add<Collectable>(health);
         GameObject Effect(string name, float life) { GameObject g = Obj(name, prefabs); Add<TimedDestroy>(g, "timer", life); return g; }
@@ -255,7 +256,10 @@ public static class Scenes
         GameObject waveEnd = Obj("WaveEndText", prefabs);
         Add<TextMesh>(waveEnd);
         Add<WaveCompleteTextLocalised>(waveEnd);
-        Add<PrefabManager>(Obj("PrefabManager"), "coin", coin, "explosion", Effect("Explosion", 0.5f), "powerUpEffect", Effect("PowerUpEffect", 1f),
+        GameObject explosion = Effect("Explosion", 0.5f);
+        Add<SpriteRenderer>(explosion).color = Color.red;
+        Add<FadeColorIn>(explosion, "duration", 0.4f);
+        Add<PrefabManager>(Obj("PrefabManager"), "coin", coin, "explosion", explosion, "powerUpEffect", Effect("PowerUpEffect", 1f),
             "scoreText", scoreText, "weaponNova", nova, "waveEndText", waveEnd);
 
         // Enemies.

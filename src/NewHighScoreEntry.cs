@@ -12,6 +12,7 @@ public class NewHighScoreEntry : Singleton<NewHighScoreEntry>
         // Ignores repeat calls once the entry has been shown.
         if (shown)
             return;
+        shown = true;
 
         input = GetComponentInChildren<InputField>();
         string name = "Player";
