@@ -79,7 +79,8 @@ public class GameController : MonoBehaviour
         // Stop spawner spawner
         EnemySpawnerSpawner.instance.StopSpawning();
         // stop enemySpawners
-        GameObject.FindGameObjectWithTag("EnemySpawner").GetComponent<EnemySpawner>().Stop();
+        GameObject spawner = GameObject.FindGameObjectWithTag("EnemySpawner");
+        if (spawner != null) spawner.GetComponent<EnemySpawner>().Stop();
     }
 
     public void GameOver()
