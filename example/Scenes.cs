@@ -246,7 +246,7 @@ public static class Scenes
         GameObject health = Pickup("HealthPickup", prefabs, "Health"), samps = Pickup("Samps", prefabs, "Samps");
         Add<Collectable>(health);
         GameObject Effect(string name, float life) { GameObject g = Obj(name, prefabs); Add<TimedDestroy>(g, "timer", life); return g; }
-        GameObject scoreText = Effect("ScoreText", 1f);
+        GameObject scoreText = Effect("FloatingScore", 1f);
         Add<TextMesh>(scoreText);
         Add<MoveTransform>(scoreText, "speed", Vector2.up);
         GameObject nova = Obj("Nova", prefabs);

@@ -71,7 +71,11 @@ namespace UnityEngine
         {
             var g = new GameObject(name) { tag = tag, active = active };
             if (layer != null) g.layer = LayerMask.NameToLayer(layer);
-            if (parent != null) g.transform.parent = parent.transform;
+            if (parent == null) return g;
+            g.transform.parent = parent.transform;
+            g.transform.localPosition = Vector3.zero;
+            g.transform.localRotation = Quaternion.identity;
+            g.transform.localScale = Vector3.one;
             return g;
         }
 
