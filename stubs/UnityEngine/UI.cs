@@ -21,8 +21,9 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text = "";
-        public bool isFocused { get; private set; }
-        public void Select() => isFocused = true;
+
+        // Keyboard focus belongs to the host's event system, which gives no keys here.
+        public void Select() { }
     }
 }
 
