@@ -106,17 +106,13 @@ public class MenuTests : World
         float gameTime = music.time;
         controller.BossAudio();
         Host.Run(1);
-        Assert.Equal(("BossTrack", 1f), (music.clip.name, music.time), new Near());
+        Assert.Equal("BossTrack", music.clip.name);
+        Assert.InRange(music.time, 0.95f, 1.05f);
         controller.ResumeTrack();
-        Assert.Equal(("GameTrack", gameTime), (music.clip.name, music.time), new Near());
+        Assert.Equal("GameTrack", music.clip.name);
+        Assert.InRange(music.time - gameTime, -0.01f, 0.01f);
         controller.PlayTrack(MusicTrack.Dead);
         Assert.Equal(("DeadTrack", true), (music.clip.name, music.isPlaying));
-    }
-
-    class Near : System.Collections.Generic.IEqualityComparer<(string, float)>
-    {
-        public bool Equals((string, float) a, (string, float) b) => a.Item1 == b.Item1 && Mathf.Abs(a.Item2 - b.Item2) < 0.05f;
-        public int GetHashCode((string, float) v) => 0;
     }
 
     [Fact]
