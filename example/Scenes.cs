@@ -52,11 +52,10 @@ public static class Scenes
         return c;
     }
 
-    static T Sounds<T>(T owner, params string[] names) where T : Component
+    static void Sounds(Component owner, params string[] names)
     {
         var sounds = names.Select(n => new Audio.Sound { name = n, clip = Host.Clip(n, 0.5f) }).ToArray();
         Host.Set(Host.Get(owner, "audio"), "sounds", sounds);
-        return owner;
     }
 
     static Image Button(string name, GameObject parent, Action press)
@@ -86,7 +85,7 @@ public static class Scenes
         return c;
     }
 
-    static AudioSource Music(GameObject g, MusicTrack playing)
+    static void Music(GameObject g, MusicTrack playing)
     {
         var source = Add<AudioSource>(g);
         source.loop = true;
@@ -94,7 +93,6 @@ public static class Scenes
         foreach (MusicTrack t in Enum.GetValues<MusicTrack>()) clips[t] = Host.Clip(t + "Track", t == MusicTrack.Dead ? 8 : 120);
         Add<MusicController>(g, "bossTrack", clips[MusicTrack.Boss], "deadTrack", clips[MusicTrack.Dead], "gameTrack", clips[MusicTrack.Game], "menuTrack", clips[MusicTrack.Menu]);
         source.clip = clips[playing];
-        return source;
     }
 
     static void Nebulae(GameObject parent)

@@ -38,8 +38,7 @@ public class EnemyTests : World
         Assert.Single(All<Transform>(), t => t.name == "EnemyBullet(Clone)");
         Host.Run(1);
         Assert.Equal(new Vector2(10, 0), shooter.GetComponent<Rigidbody2D>().velocity);
-        Kamikaze unhurt = kamikaze;
-        unhurt.TakeDamage(5);
+        kamikaze.TakeDamage(5);
         Assert.False(target.dead || kamikaze.dead);
         Host.Run(0.5f);
         Assert.True(target.dead);

@@ -101,12 +101,15 @@ namespace UnityEngine
             }
 
             // Sweep along x, then compare the pairs that overlap now with those of the last step.
-            var live = Live().OrderBy(c => c.bounds.min.x).ToList();
+            var live = Live().Select(c => (collider: c, bounds: c.bounds)).OrderBy(c => c.bounds.min.x).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count && live[j].bounds.min.x <= live[i].bounds.max.x; j++)
-                    if (Overlap(live[i], live[j]) && !ignored.Contains(Pair(live[i], live[j]))) now.Add(Pair(live[i], live[j]));
-            var liveSet = live.ToHashSet();
+                {
+                    Collider2D a = live[i].collider, b = live[j].collider;
+                    if (Overlap(a, b) && !ignored.Contains(Pair(a, b))) now.Add(Pair(a, b));
+                }
+            var liveSet = live.Select(c => c.collider).ToHashSet();
             var entered = now.Where(p => !contacts.Contains(p)).ToList();
             var exited = contacts.Where(p => !now.Contains(p) && liveSet.Contains(p.Item1) && liveSet.Contains(p.Item2)).ToList();
             contacts = now;

@@ -104,9 +104,9 @@ namespace UnityEngine
             return received;
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, string name, object arg, bool hasArg)
+        internal static void StartCoroutine(MonoBehaviour owner, string name, object arg)
         {
-            if (!Call(owner, name, hasArg ? arg : null, out object routine) || routine is not IEnumerator e) return;
+            if (!Call(owner, name, arg, out object routine) || routine is not IEnumerator e) return;
             var co = new Coroutine { owner = owner, name = name, routine = e };
             if (Step(co)) coroutines.Add(co);
         }

@@ -240,8 +240,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
 
-        public void StartCoroutine(string methodName) => Engine.StartCoroutine(this, methodName, null, false);
-        public void StartCoroutine(string methodName, object value) => Engine.StartCoroutine(this, methodName, value, true);
+        public void StartCoroutine(string methodName) => Engine.StartCoroutine(this, methodName, null);
+        public void StartCoroutine(string methodName, object value) => Engine.StartCoroutine(this, methodName, value);
         public void StopCoroutine(string methodName) => Engine.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
     }
 }
