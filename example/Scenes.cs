@@ -160,6 +160,7 @@ public static class Scenes
             items = new[] { Button("Play", home, () => { controller.ButtonSoundYes(); controller.GoToScene("Game"); }), Button("ScoresButton", home, Open(0)),
                 Button("SettingsButton", home, Open(1)), Button("CreditsButton", home, Open(2)) }
         });
+        Button("Quit", home, controller.QuitGame);
 
         Add<HighScoreController>(panels[0], "holder", ScoreTable(panels[0], 5));
         Add<TextMeshLocalised>(Label("WavesHeader", panels[0]).gameObject, "id", "Waves");
@@ -167,11 +168,16 @@ public static class Scenes
         var soundText = Add<SoundTextLocalised>(sound.gameObject);
         Add<Text>(sound.gameObject);
         sound.GetComponent<Press>().onPress += soundText.Refresh;
-        Add<TextMeshLocalised>(Obj("Title", panels[2]), "id", "Complete").gameObject.AddComponent<TextMesh>();
+        GameObject title = Add<TextMeshLocalised>(Obj("Title", panels[2]), "id", "Complete").gameObject;
+        title.AddComponent<TextMesh>();
+        Add<Press>(title).onPress = controller.TranslationManagerCounter;
         Add<CreditsLooper>(new GameObject("Credits Roll", typeof(RectTransform)), "loopThreshold", 20f, "speed", 5f).transform.parent = panels[2].transform;
         screens.Add(new NavigatorBase.NavigationScreen { name = "Scores", items = new[] { Button("Clear", panels[0], () => { controller.ButtonSoundClear(); controller.ClearScores(); }), Button("Back", panels[0], Back(0)) } });
         screens.Add(new NavigatorBase.NavigationScreen { name = "Settings", items = new[] { sound, Button("Back", panels[1], Back(1)) } });
-        screens.Add(new NavigatorBase.NavigationScreen { name = "Credits", items = new[] { Button("Back", panels[2], Back(2)) } });
+        screens.Add(new NavigatorBase.NavigationScreen { name = "Credits", items = new[] { Button("GraffitiGrinder", panels[2], controller.GraffitiGrinder),
+            Button("SeagullSwipe", panels[2], controller.SeagullSwipe), Button("MicroAdventures", panels[2], controller.MicroAdventures),
+            Button("AntibodyAssault", panels[2], controller.AntibodyAssault), Button("Studio", panels[2], () => controller.OpenLink("http://studio.example/")),
+            Button("Back", panels[2], Back(2)) } });
         Add<NavigatorMainMenu>(Obj("Navigator"), "screens", screens.ToArray(), "highlightedColor", Color.yellow);
     }
 
@@ -257,6 +263,8 @@ public static class Scenes
         GameObject explosion = Effect("Explosion", 0.5f);
         Add<SpriteRenderer>(explosion).color = Color.red;
         Add<FadeColorIn>(explosion, "duration", 0.4f);
+        Add<AudioSource>(explosion).clip = Host.Clip("Explosion", 0.5f);
+        Add<PlaySoundIfNotMuted>(explosion);
         Add<PrefabManager>(Obj("PrefabManager"), "coin", coin, "explosion", explosion, "powerUpEffect", Effect("PowerUpEffect", 1f),
             "scoreText", scoreText, "weaponNova", nova, "waveEndText", waveEnd);
 
@@ -273,7 +281,7 @@ public static class Scenes
         GameObject bossLaser = Obj("BossLaser", prefabs);
         Add<Animator>(bossLaser);
         Sounds(Add<BossLaser>(bossLaser), "Charge", "Fire");
-        Add<BoxCollider2D>(Obj("Beam", bossLaser, false, "EnemyLaser"), "isTrigger", true, "size", new Vector2(40, 1), "offset", new Vector2(-20, 0));
+        Add<BoxCollider2D>(Obj("Beam", bossLaser, false, "EnemyLaser"), "isTrigger", true, "size", new Vector2(40, 1), "offset", new Vector2(20, 0));
         GameObject boss = Enemy<Boss>("Boss", prefabs, 40, 5000, null, "laser", bossLaser, "turret", turret, "idleAnim", Host.Controller("BossIdle"));
         ((CircleCollider2D)boss.GetComponent<Collider2D>()).radius = 2;
         boss.GetComponent<Collider2D>().enabled = false;
@@ -301,7 +309,9 @@ public static class Scenes
         var emitters = new[] { -20f, 20f }.Select(x => { GameObject e = Obj(x < 0 ? "Left" : "Right", eye); e.transform.position = new Vector3(x, 0); Add<Animator>(e); return e.transform; }).ToArray();
         GameObject beamObject = Obj("EyeBeam", eye, tag: "EnemyLaser");
         Add<BoxCollider2D>(beamObject, "isTrigger", true, "size", new Vector2(26, 0.5f)).enabled = false;
-        Sounds(Add<EyeLaser>(eye, "beam", Add<LineRenderer>(beamObject), "left", emitters[0], "right", emitters[1]), "Beam");
+        LineRenderer beamLine = Add<LineRenderer>(beamObject);
+        beamLine.enabled = false;
+        Sounds(Add<EyeLaser>(eye, "beam", beamLine, "left", emitters[0], "right", emitters[1]), "Beam");
 
         GameObject marker = Obj("WaveMarker", prefabs);
         Add<BoxCollider2D>(marker, "isTrigger", true);
@@ -326,7 +336,7 @@ public static class Scenes
             for (int copy = 0; copy < 2; copy++)
             {
                 GameObject tile = Obj("Tile" + copy, holder);
-                tile.transform.localPosition = new Vector3(copy * 30, 0);
+                tile.transform.localPosition = new Vector3((copy - 0.5f) * 30, 0);
                 Add<SpriteRenderer>(tile).size = new Vector2(30, 20);
             }
         }

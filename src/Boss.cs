@@ -44,7 +44,6 @@ public class Boss : EnemyBase {
         }
 
         Singleton<CameraController>.instance.SmallScreenShake();
-        MusicController.instance.BossAudio();
         PlayerHealth.onDeath += OnPlayerDeath;
 	}
 

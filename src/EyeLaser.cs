@@ -60,7 +60,7 @@ public class EyeLaser : MonoBehaviour
 
         int i = 0;
         // Four toggles flip the beam on and off twice at 0.05 s spacing, leaving it in its
-        // starting enabled state.
+        // starting disabled state.
         while (i < 4)
         {
             beam.enabled = !beam.enabled;

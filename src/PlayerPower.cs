@@ -128,6 +128,7 @@ public class PlayerPower : Singleton<PlayerPower> {
 				// The nova raises the activated level by one.
 				onActivated(level + 1);
 			}
+			hasNova = false;
 			if(onNovaLost != null) {
 				onNovaLost();
 			}

@@ -78,8 +78,10 @@ public class EnemyTests : World
         var beam = group.GetComponentInChildren<LineRenderer>();
         Host.Run(1.5f);
         Assert.Equal((-13f, 13f), (eye.transform.GetChild(0).position.x, eye.transform.GetChild(1).position.x));
-        Assert.False(beam.GetComponent<Collider2D>().enabled);
-        Host.Run(1.1f);
+        Assert.False(beam.enabled || beam.GetComponent<Collider2D>().enabled);
+        Host.Run(0.75f);
+        Assert.False(beam.enabled);
+        Host.Run(0.35f);
         Assert.True(beam.enabled && beam.GetComponent<Collider2D>().enabled);
         Host.Run(1);
         Assert.False(beam.enabled || beam.GetComponent<Collider2D>().enabled);
@@ -158,9 +160,11 @@ public class EnemyTests : World
         Host.Set(PlayerHealth.instance, "shielded", true);
         var waves = N("SpawnerA").GetComponent<EnemySpawner>().waves;
         N("SpawnerA").GetComponent<EnemySpawner>().waves = new[] { waves[2] };
-        Host.Run(2.1f);
-        var boss = Object.FindObjectOfType<Boss>();
         var music = MusicController.instance.GetComponent<AudioSource>();
+        Host.Run(1.9f);
+        float gameTime = music.time;
+        Host.Run(0.2f);
+        var boss = Object.FindObjectOfType<Boss>();
         Assert.True(boss.transform.position == Vector3.zero);
         Assert.Equal((1, 40, 4, "BossTrack", false), (Boss.spawnCount, Health(boss), boss.transform.GetChild(0).childCount, music.clip.name, boss.GetComponent<Collider2D>().enabled));
         Host.Run(2);
@@ -174,12 +178,18 @@ public class EnemyTests : World
         Host.Run(1.1f);
         Assert.Single(All<BossLaser>());
         Assert.Equal(0f, boss.GetComponent<Animator>().speed);
-        Host.Run(3);
+        Host.Run(1.8f);
+        Host.Set(PlayerHealth.instance, "shielded", false);
+        Host.Run(0.2f);
+        Assert.Equal(2, PlayerHealth.instance.health);
+        Host.Run(1);
         Assert.Equal(1f, boss.GetComponent<Animator>().speed);
+        Host.Set(PlayerHealth.instance, "shielded", true);
 
         boss.SendMessage("TakeDamage", 20);
         Host.Run(1.3f);
         Assert.Equal((1, "GameTrack", true), (GameController.wavesSurvived, music.clip.name, Spawner == null));
+        Assert.InRange(music.time - gameTime, 0.1f, 0.5f);
         Assert.Contains(All<TextMesh>(), t => t.text == "Wave 1\nComplete");
         Assert.NotEqual(Color.clear, (Color)Get(NebulaColorControl.instance, "currentColor"));
         Host.Run(3.1f);
@@ -319,6 +329,12 @@ public class EnemyTests : World
         Assert.Equal((-2.2f, -1.1f), (near.position.x, far.position.x), new Near(0.05f));
         Host.Run(6.6f);
         Assert.True(near.position.x > 14 && far.position.x < -7);
+        float half = Camera.main.orthographicSize * Camera.main.aspect;
+        foreach (Transform layer in new[] { near, far })
+        {
+            var tiles = layer.GetComponentsInChildren<SpriteRenderer>();
+            Assert.True(tiles.Min(t => t.bounds.min.x) <= -half && tiles.Max(t => t.bounds.max.x) >= half);
+        }
 
         Transform coin = Spawn("Coin", 0, 4).transform, text = Spawn("FloatingScore", 0, -4).transform;
         var fade = Make<SpriteRenderer>("Explosion", 5, 0);

@@ -143,6 +143,10 @@ public class GameplayTests : World
         Assert.Single(All<NovaBomb>());
         Assert.False(N("Orb").GetComponent<Image>().enabled);
         Host.Run(10);
+        power.SetLevel(1);
+        power.Activate();
+        Assert.Equal(1, WeaponLevel);
+        Host.Run(3.5f);
 
         Host.Set(PlayerHealth.instance, "shielded", false);
         power.SetLevel(2);

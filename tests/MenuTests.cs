@@ -49,7 +49,7 @@ public class MenuTests : World
         menu.ButtonSoundYes();
         Assert.Equal(new[] { "Accept", "Clear" }, shots.Select(c => c.name));
 
-        menu.QuitGame();
+        Press("Quit");
         Assert.True(Host.QuitAsked);
         menu.GoToScene(0);
         Host.Frame();
@@ -64,23 +64,20 @@ public class MenuTests : World
     public void Job03_StoreLinks()
     {
         Load("MainMenu");
-        var menu = MainMenuController.instance;
+        Press("CreditsButton");
         var platforms = new[] { RuntimePlatform.Android, RuntimePlatform.IPhonePlayer, RuntimePlatform.WebGLPlayer, RuntimePlatform.LinuxPlayer };
         foreach (RuntimePlatform platform in platforms)
         {
             Host.Platform = platform;
-            menu.GraffitiGrinder();
-            menu.SeagullSwipe();
-            menu.MicroAdventures();
-            menu.AntibodyAssault();
+            foreach (string game in new[] { "GraffitiGrinder", "SeagullSwipe", "MicroAdventures", "AntibodyAssault" }) Press(game);
         }
-        menu.OpenLink("http://studio.example/");
+        Press("Studio");
         string[] prefixes = { "https://play.google.com/store/apps/", "https://itunes.apple.com/", "http://studio.example/games/" };
         Assert.Equal(13, Host.Urls.Count);
         for (int i = 0; i < 12; i++) Assert.StartsWith(prefixes[i / 4], Host.Urls[i]);
         Assert.All(Host.Evals, e => Assert.Matches(@"^window.open \('http://studio.example/games/[\w-]+','_blank'\)$", e));
         Assert.Equal(4, Host.Evals.Count);
-        Assert.Equal(16, Host.OneShots(menu.GetComponent<AudioSource>()).Count(c => c.name == "Accept"));
+        Assert.Equal(17, Host.OneShots(MainMenuController.instance.GetComponent<AudioSource>()).Count(c => c.name == "Accept"));
     }
 
     [Fact]
@@ -124,15 +121,13 @@ public class MenuTests : World
         alien.TakeDamage(1);
         Assert.DoesNotContain(alien.GetComponents<AudioSource>(), s => s.isPlaying);
 
-        GameObject g = new GameObject("Jingle");
-        g.AddComponent<AudioSource>().clip = Host.Clip("Jingle", 1);
-        g.AddComponent<PlaySoundIfNotMuted>();
+        GameObject explosion = Spawn("Explosion", 0, 0);
         Host.Frame();
-        Assert.False(g.GetComponent<AudioSource>().isPlaying);
+        Assert.False(explosion.GetComponent<AudioSource>().isPlaying);
         Audio.mute = false;
-        Object.Instantiate(g, Vector3.zero, Quaternion.identity);
+        Spawn("Explosion", 0, 0);
         Host.Frame();
-        Assert.Single(All<AudioSource>(), s => s.clip?.name == "Jingle" && s.isPlaying);
+        Assert.Single(All<AudioSource>(), s => s.clip?.name == "Explosion" && s.isPlaying);
     }
 
     [Fact]
@@ -163,9 +158,10 @@ public class MenuTests : World
     {
         Load("MainMenu");
         GameObject ee = N("ee");
-        for (int i = 0; i < 9; i++) MainMenuController.instance.TranslationManagerCounter();
+        Press("CreditsButton");
+        for (int i = 0; i < 9; i++) Press("Title");
         Assert.False(ee.activeSelf);
-        MainMenuController.instance.TranslationManagerCounter();
+        Press("Title");
         Assert.True(ee.activeSelf);
         Assert.True(new Vector3(8 * 1280 / 720f - 2, -8.5f) == ee.transform.position);
 
