@@ -220,6 +220,7 @@ public static class Scenes
         Add<AspectForcer>(cam.gameObject);
         Add<FixedWidthCamera>(cam.gameObject);
         GameObject prefabs = Obj("Prefabs", active: false);
+        Host.Prefabs(prefabs);
 
         // The ship.
         GameObject ship = Obj("Player", tag: "Player", layer: "Player");

@@ -11,6 +11,8 @@ public class IncrementSpawner : MonoBehaviour
         {
             EnemySpawnerSpawner.instance.Spawn();
             Destroy(gameObject);
+            // Destroy waits for the frame's end; disabled, it gets no further physics steps before then.
+            enabled = false;
         }
     }
 }

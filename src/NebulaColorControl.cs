@@ -72,9 +72,9 @@ public class NebulaColorControl : MonoBehaviour
             SetColor(Color.Lerp(startColor, endColor, timer));
             yield return null;
 
-            // With transitionLength 2 each second adds 0.5; the loop may end just short of 1,
-            // leaving the colour very close to the target.
+            // With transitionLength 2 each second adds 0.5; the end colour is set once it passes 1.
             timer += (Time.deltaTime / transitionLength);
         }
+        SetColor(endColor);
     }
 }

@@ -154,8 +154,7 @@ public class Player : Singleton<Player> {
 			break;
 			
 			case "Health":
-			health.Add(1);
-			// Health below 3 after healing shows the gain, and a full bar turns the pickup into
+			// Health below 3 before healing shows the gain, and a full bar turns the pickup into
 			// 1000 points.
 			if(health.health < 3) {
 				ScoreController.SpawnScoreText(Singleton<Player>.transform.position, "Health + 1");
@@ -163,6 +162,7 @@ public class Player : Singleton<Player> {
 				ScoreController.Add(1000);
 				ScoreController.SpawnScoreText(Singleton<Player>.transform.position, "Bonus + 1000");
 			}
+			health.Add(1);
 			Destroy(other.gameObject);
 			break;
 			

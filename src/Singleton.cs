@@ -18,10 +18,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             // instance is looked up again.
             if (_instance == null)
             {
-                // FindObjectsOfTypeAll also returns inactive objects and assets, and the first
-                // match wins.
-                Object[] found = Resources.FindObjectsOfTypeAll(typeof(T));
-                _instance = found.Length > 0 ? (T)found[0] : null;
+                // Inactive objects of the loaded scenes are found too, prefab assets are not.
+                _instance = (T)FindObjectOfType(typeof(T), true);
 
                 if (_instance == null)
                 {

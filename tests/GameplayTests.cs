@@ -273,6 +273,7 @@ public class GameplayTests : World
     {
         PlayerPrefs.SetString("Name", "Zed");
         Quiet();
+        N("Coin").AddComponent<NewHighScoreEntry>(); // a prefab asset beside the scene's entry is never the singleton
         ScoreController.Add(700);
         GameController.wavesSurvived = 2;
         GameController.instance.GameOver();

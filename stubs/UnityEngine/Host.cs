@@ -67,6 +67,9 @@ namespace UnityEngine
         static FieldInfo Field(Type type, string name) =>
             type.GetField(name, Fields) ?? Field(type.BaseType ?? throw new MissingFieldException(name), name);
 
+        // Marks a root whose children are the scene's prefab assets, not objects of the scene.
+        public static void Prefabs(GameObject root) => root.asset = true;
+
         public static GameObject Object(string name, GameObject parent = null, bool active = true, string tag = "Untagged", string layer = null)
         {
             var g = new GameObject(name) { tag = tag, active = active };

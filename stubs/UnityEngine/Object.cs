@@ -48,13 +48,17 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object =>
             Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+
+        // With includeInactive, inactive scene objects count too, but prefab assets never do.
+        public static Object FindObjectOfType(Type type, bool includeInactive) =>
+            Engine.objects.Where(g => includeInactive ? !g.isAsset : g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformComponent;
-        internal bool active = true;
+        internal bool active = true, asset;
         public string tag = "Untagged";
         public int layer;
 
@@ -69,6 +73,7 @@ namespace UnityEngine
 
         public Transform transform => transformComponent;
         public bool activeSelf => active;
+        internal bool isAsset => asset || transform.parent is not null && transform.parent.gameObject.isAsset;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
