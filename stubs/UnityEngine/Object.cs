@@ -46,8 +46,7 @@ namespace UnityEngine
             if (obj != null) Engine.destroyQueue.Add((obj, Time.time + t));
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
 
         // With includeInactive, inactive scene objects count too, but prefab assets never do.
         public static Object FindObjectOfType(Type type, bool includeInactive) =>
