@@ -43,14 +43,14 @@ public class Boss : EnemyBase {
             SpawnTurrets(3.5f, 0, 0);
         }
 
-        Singleton<CameraController>.instance.SmallScreenShake();
+        CameraController.instance.SmallScreenShake();
         PlayerHealth.onDeath += OnPlayerDeath;
 	}
 
     private void Scream()
     {
         audio.Play("Appear");
-        Singleton<CameraController>.instance.SmallScreenShake();
+        CameraController.instance.SmallScreenShake();
     }
 
     // Depending on the amount of boss spawns, the healt of the boss and the turrets is increased
@@ -130,7 +130,7 @@ public class Boss : EnemyBase {
         yield return new WaitUntil(() => { return !detonatingTurrets; });
         for (int i = 0; i < 10; i++)
         {
-            Object.Instantiate(Singleton<PrefabManager>.instance.explosion, (Vector2)transform.position + Random.insideUnitCircle * 2, Quaternion.identity);
+            Object.Instantiate(PrefabManager.instance.explosion, (Vector2)transform.position + Random.insideUnitCircle * 2, Quaternion.identity);
             yield return new WaitForSeconds(0.1f);
         }
         // Uses Death directly, since Die has already run and would return early.

@@ -76,7 +76,7 @@ public class EnemyBase : MonoBehaviour
         {
             if(drop != null) 
                 Instantiate(drop, transform.position, Quaternion.identity);
-            int c = Singleton<ComboController>.instance.Increase();
+            int c = ComboController.instance.Increase();
             // Score is points times combo: 100 points at combo 3 adds 300 and shows "100 x 3".
             ScoreController.Add(pointsValue * c);
             ScoreController.SpawnScoreText(transform.position, pointsValue + " x " + c);

@@ -71,7 +71,7 @@ public class GameController : MonoBehaviour
         MusicController.instance.ResumeTrack();
         EnemySpawnerSpawner.instance.Spawn();
         NebulaColorControl.instance.UpdateColor();
-        Instantiate(Singleton<PrefabManager>.instance.waveEndText, Vector2.zero, Quaternion.identity);
+        Instantiate(PrefabManager.instance.waveEndText, Vector2.zero, Quaternion.identity);
     }
 
     public void StopAll()
@@ -93,6 +93,6 @@ public class GameController : MonoBehaviour
 
     private void ShowHighScore()
     {
-        Singleton<UIController>.instance.ShowHighScores(ScoreController.score);
+        UIController.instance.ShowHighScores(ScoreController.score);
     }
 }

@@ -50,7 +50,7 @@ public class MainMenuController : Singleton<MainMenuController>
 
     public void ClearScores()
     {
-        Singleton<HighScoreController>.instance.ClearScores();
+        HighScoreController.instance.ClearScores();
     }
 
     public void ButtonSoundYes()

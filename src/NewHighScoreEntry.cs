@@ -33,11 +33,11 @@ public class NewHighScoreEntry : Singleton<NewHighScoreEntry>
     public void EndEdit(string name)
     {
         // Saves the score first so Show below displays the updated table.
-        Singleton<HighScoreController>.instance.AddNewScore(name, newScore, GameController.wavesSurvived);
+        HighScoreController.instance.AddNewScore(name, newScore, GameController.wavesSurvived);
         PlayerPrefs.SetString("Name", name);
         PlayerPrefs.Save();
         gameObject.SetActive(false);
-        Singleton<HighScoreController>.instance.Show();
+        HighScoreController.instance.Show();
     }
 
     public void AcceptButton() {

@@ -53,7 +53,7 @@ public class Player : Singleton<Player> {
 		// Lost bars drop half as coins, with at most 50; 30 bars lost gives 15 coins.
 		int d = Mathf.Min(50, count / 2);
 		for(int i = 0; i < d; i++) {
-			GameObject clone = Instantiate(Singleton<PrefabManager>.instance.coin, Singleton<Player>.transform.position, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(PrefabManager.instance.coin, transform.position, Quaternion.identity) as GameObject;
 			clone.GetComponent<ColliderDelay>().enabled = true;
 			clone.GetComponent<MoveRigidbody>().speed = Random.insideUnitCircle * 7.5f;
 		}
@@ -71,12 +71,12 @@ public class Player : Singleton<Player> {
 
 	void OnBonusIncrement() {
 		ScoreController.Add(100);
-		ScoreController.SpawnScoreText(Singleton<Player>.transform.position, "Bonus + 100");
+		ScoreController.SpawnScoreText(transform.position, "Bonus + 100");
 	}
 
 	void ExplodeDeath() {
 		PlayDeathSound();
-		Instantiate(Singleton<PrefabManager>.instance.explosion, Singleton<Player>.transform.position, Quaternion.identity);
+		Instantiate(PrefabManager.instance.explosion, transform.position, Quaternion.identity);
 		rigidbody2D.gravityScale = 1;
 		rigidbody2D.constraints = RigidbodyConstraints2D.None;
 		rigidbody2D.velocity = new Vector2(10, 3);
@@ -96,11 +96,11 @@ public class Player : Singleton<Player> {
 	//Using mouse movement
 	void MouseMovement() {
 		Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) + moveOffset;
-		Singleton<Player>.transform.position = ClampVectorToBounds(Vector2.Lerp(Singleton<Player>.transform.position, pos, moveSpeed * Time.deltaTime));	
+		transform.position = ClampVectorToBounds(Vector2.Lerp(transform.position, pos, moveSpeed * Time.deltaTime));	
 	}
 
 	void TouchInput() {
-		Vector2 pos = Singleton<Player>.transform.position;
+		Vector2 pos = transform.position;
 		int count = Input.touchCount;
 		// Starting at 1 counts the ship's current position in the average, which damps the
 		// movement.
@@ -126,7 +126,7 @@ public class Player : Singleton<Player> {
 		// Averages the ship position with the touches; one touch at (0,0) and the ship at (4,2)
 		// with a zero offset gives a target of (2,1), before the offset is added.
 		pos /= div;
-		Singleton<Player>.transform.position = ClampVectorToBounds(Vector2.Lerp(Singleton<Player>.transform.position, pos, moveSpeed * 5f * Time.deltaTime));
+		transform.position = ClampVectorToBounds(Vector2.Lerp(transform.position, pos, moveSpeed * 5f * Time.deltaTime));
 	}
 
 	//Using axis input to move
@@ -134,7 +134,7 @@ public class Player : Singleton<Player> {
 		Vector2 dir = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
 		if(Mathf.Abs(dir.x) <= 0.2f) dir.x = 0;
 		if(Mathf.Abs(dir.y) <= 0.2f) dir.y = 0;
-		Singleton<Player>.transform.position = ClampVectorToBounds((Vector2)Singleton<Player>.transform.position + (dir * moveSpeed * Time.deltaTime));
+		transform.position = ClampVectorToBounds((Vector2)transform.position + (dir * moveSpeed * Time.deltaTime));
 	
 		//Player input
 		if(Input.GetButtonDown("PowerUp")) {
@@ -157,10 +157,10 @@ public class Player : Singleton<Player> {
 			// Health below 3 before healing shows the gain, and a full bar turns the pickup into
 			// 1000 points.
 			if(health.health < 3) {
-				ScoreController.SpawnScoreText(Singleton<Player>.transform.position, "Health + 1");
+				ScoreController.SpawnScoreText(transform.position, "Health + 1");
 			} else {
 				ScoreController.Add(1000);
-				ScoreController.SpawnScoreText(Singleton<Player>.transform.position, "Bonus + 1000");
+				ScoreController.SpawnScoreText(transform.position, "Bonus + 1000");
 			}
 			health.Add(1);
 			Destroy(other.gameObject);

@@ -32,7 +32,7 @@ public class PlayerBulletBase : MonoBehaviour {
 			break;
 			case "Samps":
 			// Hitting a Samps pickup with a shot activates it as if the player touched it.
-			Singleton<Player>.instance.ActivateSamps();
+			Player.instance.ActivateSamps();
 			Destroy(other.gameObject);
 			break;
 		}

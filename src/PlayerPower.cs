@@ -137,8 +137,8 @@ public class PlayerPower : Singleton<PlayerPower> {
 		}
 		// Drain clears isActivated again, once timePerLevel seconds have passed for each level.
 		StartCoroutine("Drain");
-		GameObject clone = (GameObject)Instantiate(Singleton<PrefabManager>.instance.powerUpEffect, Singleton<PlayerPower>.transform.position, Quaternion.identity);
-		clone.transform.parent = Singleton<PlayerPower>.transform;
+		GameObject clone = (GameObject)Instantiate(PrefabManager.instance.powerUpEffect, transform.position, Quaternion.identity);
+		clone.transform.parent = transform;
 	}
 
 	int GetTotalBars() {

@@ -58,8 +58,8 @@ public class PlayerWeapon : MonoBehaviour {
 
     void Start()
     {
-        Singleton<PlayerPower>.instance.onActivated += OnPowerUp;
-        Singleton<PlayerPower>.instance.onDrainFinished += EndPowerUp;
+        PlayerPower.instance.onActivated += OnPowerUp;
+        PlayerPower.instance.onDrainFinished += EndPowerUp;
     }
 
     private void OnPowerUp(int level)
@@ -87,7 +87,7 @@ public class PlayerWeapon : MonoBehaviour {
         // slower than spawnInterval.
         weapons[0].currentInterval = 0;
         Instantiate(weapons[0].prefab, bulletSpawn.position, Quaternion.identity);
-        Singleton<Player>.instance.PlaySound(weapons[0].fireSound);
+        Player.instance.PlaySound(weapons[0].fireSound);
     }
 
     private void DualShot()
@@ -98,7 +98,7 @@ public class PlayerWeapon : MonoBehaviour {
         weapons[1].currentInterval = 0;
         Instantiate(weapons[1].prefab, bulletSpawn.position + new Vector3(0, 0.5f), Quaternion.identity);
         Instantiate(weapons[1].prefab, bulletSpawn.position + new Vector3(0, -0.5f), Quaternion.identity);
-        Singleton<Player>.instance.PlaySound(weapons[1].fireSound);
+        Player.instance.PlaySound(weapons[1].fireSound);
     }
 
     private void Rockets()
@@ -122,7 +122,7 @@ public class PlayerWeapon : MonoBehaviour {
         weapons[2].currentSpawnCount++;
         if (weapons[2].currentSpawnCount >= 4)
             weapons[2].currentSpawnCount = 0;
-        Singleton<Player>.instance.PlaySound(weapons[2].fireSound);
+        Player.instance.PlaySound(weapons[2].fireSound);
     }
 
     private void Laser()
@@ -134,12 +134,12 @@ public class PlayerWeapon : MonoBehaviour {
         GameObject go = Instantiate(weapons[3].prefab, bulletSpawn.position, Quaternion.identity) as GameObject;
         // Parented so the laser follows the ship instead of staying where it spawned.
         go.transform.parent = transform;
-        Singleton<Player>.instance.PlaySound(weapons[3].fireSound);
+        Player.instance.PlaySound(weapons[3].fireSound);
     }
 
     private void Nova()
     {
-        GameObject go = Instantiate(Singleton<PrefabManager>.instance.weaponNova, transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(PrefabManager.instance.weaponNova, transform.position, Quaternion.identity) as GameObject;
         go.transform.parent = transform;
     }
     public void Shoot()
