@@ -18,8 +18,8 @@ public class AsteroidRing : MonoBehaviour
     {
         StartCoroutine("Populate");
 
-        // The enum's first value spins clockwise (-1); any other value spins counter-clockwise.
-        rotDir = (int)rotationDirection == 0 ? -1 : 1;
+        // Clockwise spins at -1; any other value spins counter-clockwise.
+        rotDir = rotationDirection == RotationDirection.Clockwise ? -1 : 1;
     }
 
     private void Update()
@@ -49,7 +49,7 @@ public class AsteroidRing : MonoBehaviour
             pos.y = transform.position.y + radius * Mathf.Cos(ang * Mathf.Deg2Rad);
 
             // We can then place it, parent it and go again for the next
-            GameObject g = (GameObject)Instantiate(objectToUse, pos, Quaternion.identity);
+            GameObject g = Instantiate(objectToUse, pos, Quaternion.identity);
             g.transform.parent = transform;
 
             // One object is spawned per frame, and the rotation missed while waiting is added in

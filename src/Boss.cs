@@ -95,7 +95,7 @@ public class Boss : EnemyBase {
             Vector2 pos = transform.position;
             pos.x += radius * Mathf.Sin(angleStep * Mathf.Deg2Rad);
             pos.y += radius * Mathf.Cos(angleStep * Mathf.Deg2Rad);
-            GameObject t = Object.Instantiate(turret, pos, Quaternion.identity) as GameObject;
+            GameObject t = Instantiate(turret, pos, Quaternion.identity);
             // Turns each turret to face outward from the centre.
             t.transform.localEulerAngles = Vector3.forward * -angleStep;
 
@@ -130,7 +130,7 @@ public class Boss : EnemyBase {
         yield return new WaitUntil(() => { return !detonatingTurrets; });
         for (int i = 0; i < 10; i++)
         {
-            Object.Instantiate(PrefabManager.instance.explosion, (Vector2)transform.position + Random.insideUnitCircle * 2, Quaternion.identity);
+            Instantiate(PrefabManager.instance.explosion, (Vector2)transform.position + Random.insideUnitCircle * 2, Quaternion.identity);
             yield return new WaitForSeconds(0.1f);
         }
         // Uses Death directly, since Die has already run and would return early.
@@ -183,7 +183,7 @@ public class Boss : EnemyBase {
     {
         if(isDead) return;
         if(disableLaser) return;
-        previousLaser = Instantiate(laser, transform.position, Quaternion.identity) as GameObject;
+        previousLaser = Instantiate(laser, transform.position, Quaternion.identity);
         prevAnimSpeed = anim.speed;
         // Freezes the boss animation for the 3 s the laser object lives.
         anim.speed = 0;

@@ -75,7 +75,7 @@ public class EnemySpawner : MonoBehaviour {
 	}
 
 	GameObject SpawnGameObject(GameObject obj, Vector2 pos) {
-		GameObject clone = Instantiate(obj, pos, Quaternion.identity) as GameObject;
+		GameObject clone = Instantiate(obj, pos, Quaternion.identity);
 		// Parenting to the spawner means Destroy on the spawner also removes every enemy still
 		// alive.
 		clone.transform.parent = transform;

@@ -53,7 +53,7 @@ public class Player : Singleton<Player> {
 		// Lost bars drop half as coins, with at most 50; 30 bars lost gives 15 coins.
 		int d = Mathf.Min(50, count / 2);
 		for(int i = 0; i < d; i++) {
-			GameObject clone = Instantiate(PrefabManager.instance.coin, transform.position, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(PrefabManager.instance.coin, transform.position, Quaternion.identity);
 			clone.GetComponent<ColliderDelay>().enabled = true;
 			clone.GetComponent<MoveRigidbody>().speed = Random.insideUnitCircle * 7.5f;
 		}

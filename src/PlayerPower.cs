@@ -137,7 +137,7 @@ public class PlayerPower : Singleton<PlayerPower> {
 		}
 		// Drain clears isActivated again, once timePerLevel seconds have passed for each level.
 		StartCoroutine("Drain");
-		GameObject clone = (GameObject)Instantiate(PrefabManager.instance.powerUpEffect, transform.position, Quaternion.identity);
+		GameObject clone = Instantiate(PrefabManager.instance.powerUpEffect, transform.position, Quaternion.identity);
 		clone.transform.parent = transform;
 	}
 

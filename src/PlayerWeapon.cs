@@ -107,7 +107,7 @@ public class PlayerWeapon : MonoBehaviour {
             return;
 
         weapons[2].currentInterval = 0;
-        GameObject go = Instantiate(weapons[2].prefab, bulletSpawn.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(weapons[2].prefab, bulletSpawn.position, Quaternion.identity);
         Rocket rocket = go.GetComponent<Rocket>();
         // Count cycles 0..3: rockets 0 and 2 flip yDir, 1 and 3 keep it, so shots alternate up and
         // down.
@@ -131,7 +131,7 @@ public class PlayerWeapon : MonoBehaviour {
             return;
 
         weapons[3].currentInterval = 0;
-        GameObject go = Instantiate(weapons[3].prefab, bulletSpawn.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(weapons[3].prefab, bulletSpawn.position, Quaternion.identity);
         // Parented so the laser follows the ship instead of staying where it spawned.
         go.transform.parent = transform;
         Player.instance.PlaySound(weapons[3].fireSound);
@@ -139,7 +139,7 @@ public class PlayerWeapon : MonoBehaviour {
 
     private void Nova()
     {
-        GameObject go = Instantiate(PrefabManager.instance.weaponNova, transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(PrefabManager.instance.weaponNova, transform.position, Quaternion.identity);
         go.transform.parent = transform;
     }
     public void Shoot()

@@ -42,7 +42,7 @@ public class ScoreController
     public static void SpawnScoreText(Vector2 position, string text)
     {
         // Needs a PrefabManager in the scene and a TextMesh on the scoreText prefab.
-        TextMesh t = (Object.Instantiate(PrefabManager.instance.scoreText, position, Quaternion.identity) as GameObject).GetComponent<TextMesh>();
+        TextMesh t = Object.Instantiate(PrefabManager.instance.scoreText, position, Quaternion.identity).GetComponent<TextMesh>();
         t.text = text;
     }
 }
