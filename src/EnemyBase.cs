@@ -76,10 +76,10 @@ public class EnemyBase : MonoBehaviour
         {
             if(drop != null) 
                 Instantiate(drop, transform.position, Quaternion.identity);
-            int c = ComboController.instance.Increase();
+            int combo = ComboController.instance.Increase();
             // Score is points times combo: 100 points at combo 3 adds 300 and shows "100 x 3".
-            ScoreController.Add(pointsValue * c);
-            ScoreController.SpawnScoreText(transform.position, pointsValue + " x " + c);
+            ScoreController.Add(pointsValue * combo);
+            ScoreController.SpawnScoreText(transform.position, pointsValue + " x " + combo);
         }
 
         audio.Play("Death");

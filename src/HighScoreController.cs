@@ -44,10 +44,10 @@ public class HighScoreController : Singleton<HighScoreController>
         for (int i = 0; i < data.Length; i++)
         {
             // Each entry must contain two "|" separators and integer fields, or parsing throws.
-            string[] ins = data[i].Split('|');
-            names[i] = ins[0];
-            scores[i] = int.Parse(ins[1]);
-            waves[i] = int.Parse(ins[2]);
+            string[] fields = data[i].Split('|');
+            names[i] = fields[0];
+            scores[i] = int.Parse(fields[1]);
+            waves[i] = int.Parse(fields[2]);
         }
     }
 

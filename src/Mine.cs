@@ -39,16 +39,16 @@ public class Mine : EnemyBase {
 
 	void DamageSurrounding() {
 		// Kills every enemy within radius 4, and the mine itself may be one of them.
-		Collider2D[] a = Physics2D.OverlapCircleAll(transform.position, 4f, 1 << LayerMask.NameToLayer("Enemy"));
-		if(a != null) {
-			for(int i = 0; i < a.Length; i++) {
-				a[i].SendMessage("Die", SendMessageOptions.DontRequireReceiver);
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, 4f, 1 << LayerMask.NameToLayer("Enemy"));
+		if(enemies != null) {
+			for(int i = 0; i < enemies.Length; i++) {
+				enemies[i].SendMessage("Die", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		Collider2D p = Physics2D.OverlapCircle(transform.position, 4f, 1 << LayerMask.NameToLayer("Player"));
-		if(p != null) {
+		Collider2D player = Physics2D.OverlapCircle(transform.position, 4f, 1 << LayerMask.NameToLayer("Player"));
+		if(player != null) {
 			// Deals only one point of damage, and only to the first player collider found.
-			p.SendMessage("TakeDamage", 1);
+			player.SendMessage("TakeDamage", 1);
 		}
 	}
 }

@@ -22,7 +22,7 @@ public class MusicController : MonoBehaviour
 
     private new AudioSource audio;
 
-    private float clipPan;  // time to play clip at
+    private float clipTime;  // time to play clip at
 
     private void Awake()
     {
@@ -49,14 +49,14 @@ public class MusicController : MonoBehaviour
     public void BossAudio()
     {
         // Saves the game track position so the game track can continue from there after the boss.
-        clipPan = audio.time;
+        clipTime = audio.time;
         PlayTrack(MusicTrack.Boss);
     }
 
     public void ResumeTrack()
     {
         // Game track restarts from where the boss music took over, not from the start.
-        PlayTrack(MusicTrack.Game, clipPan);
+        PlayTrack(MusicTrack.Game, clipTime);
     }
 
     private void UpdateMute()

@@ -20,21 +20,21 @@ public class NovaBomb : PlayerBulletBase {
 	}
 
 	void Beam() {
-		float[] v = new float[16];
-		for(int i = 0; i < v.Length; i++) {
+		float[] offsets = new float[16];
+		for(int i = 0; i < offsets.Length; i++) {
 			// Point 8 is the pivot, so it stays at offset 0 and the beams meet at the centre.
-			v[i] = i==8?0:Random.Range(-1f, 1f);
+			offsets[i] = i==8?0:Random.Range(-1f, 1f);
 		}
 		
-		Vector3[] positions = new Vector3[v.Length];
+		Vector3[] positions = new Vector3[offsets.Length];
 		for(int i = 0; i < positions.Length; i++) {
 			// When scale is 1, the points run from -32 to 28 with a spacing of 4.
-			positions[i] = new Vector2(i * 4 * scale - 4 * 8 * scale, v[i]);
+			positions[i] = new Vector2(i * 4 * scale - 4 * 8 * scale, offsets[i]);
 		}		
 		horizontal.SetPositions(positions);
 		
 		for(int i = 0; i < positions.Length; i++) {
-			positions[i] = new Vector2(v[i], i * 4 * scale - 4 * 8 * scale);
+			positions[i] = new Vector2(offsets[i], i * 4 * scale - 4 * 8 * scale);
 		}		
 		vertical.SetPositions(positions);
 	}

@@ -68,12 +68,12 @@ public class Parallax : MonoBehaviour
             // Deeper layers (larger z) move less; at z 2 a camera step of 1 shifts the layer 0.5.
             Vector3 offset = displacement / layer.holder.localPosition.z;
             layer.holder.position -= offset;
-            float displacement2 = -layer.holder.localPosition.x;
+            float drift = -layer.holder.localPosition.x;
             // When a layer drifts half a copy away from its parent it jumps back by one copy
             // width, so it never runs out of artwork.
-            if(Mathf.Abs(displacement2) >= layer.width / 2f)
+            if(Mathf.Abs(drift) >= layer.width / 2f)
             {
-                layer.holder.position += new Vector3(layer.width * Mathf.Sign(displacement2), 0);
+                layer.holder.position += new Vector3(layer.width * Mathf.Sign(drift), 0);
             }
         }
     }

@@ -51,8 +51,8 @@ public class Player : Singleton<Player> {
 		if(dead) return;
 
 		// Lost bars drop half as coins, with at most 50; 30 bars lost gives 15 coins.
-		int d = Mathf.Min(50, count / 2);
-		for(int i = 0; i < d; i++) {
+		int coins = Mathf.Min(50, count / 2);
+		for(int i = 0; i < coins; i++) {
 			GameObject clone = Instantiate(PrefabManager.instance.coin, transform.position, Quaternion.identity);
 			clone.GetComponent<ColliderDelay>().enabled = true;
 			clone.GetComponent<MoveRigidbody>().speed = Random.insideUnitCircle * 7.5f;
@@ -106,14 +106,14 @@ public class Player : Singleton<Player> {
 		// movement.
 		int div = 1;
 		for(int i = 0; i < count; i++) {
-			Vector2 temp = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
+			Vector2 touchPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
 			// Touches with x below 8 steer the ship, and touches to the right of that steer only
 			// vertically within the play bounds.
-			if(temp.x < 8) {
-				pos += temp + moveOffset;
+			if(touchPos.x < 8) {
+				pos += touchPos + moveOffset;
 				div++;
-			} else if(temp.y > -5 && temp.y < 5) {
-				pos += new Vector2(8, temp.y) + moveOffset;
+			} else if(touchPos.y > -5 && touchPos.y < 5) {
+				pos += new Vector2(8, touchPos.y) + moveOffset;
 				div++;
 			}
 		}

@@ -109,13 +109,13 @@ public class PlayerPower : Singleton<PlayerPower> {
 
 	void SetBar(int totalBars) {	
 		// 45 bars gives level 2 with 5 bars left over.
-		int h = totalBars / barsPerLevel;
-		int r = totalBars - (h * barsPerLevel);
+		int newLevel = totalBars / barsPerLevel;
+		int newProgress = totalBars - (newLevel * barsPerLevel);
 		// These are called without a null check, so they fail if no one has subscribed.
-		if(h != level) onLevelsChanged(h);
-		if(r != currentLevelProgress) onIncrement(1f/barsPerLevel * r);
-		level = h;
-		currentLevelProgress = r;
+		if(newLevel != level) onLevelsChanged(newLevel);
+		if(newProgress != currentLevelProgress) onIncrement(1f/barsPerLevel * newProgress);
+		level = newLevel;
+		currentLevelProgress = newProgress;
 	}
 
 	//Used for powerup
