@@ -9,8 +9,8 @@ public class ScoreUI : MonoBehaviour
 
     void Awake()
     {
-        // Subscribes in Awake so it is in place before a ScoreController.Init called later in
-        // Start would matter only if Init runs first; an Init after this line removes it.
+        // Subscribes in Awake, so GameController.Start's update reaches it; a ScoreController.Init
+        // that runs after this line removes it.
         ScoreController.onScoreChanged += UpdateScore;
     }
 
